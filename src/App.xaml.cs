@@ -1,0 +1,72 @@
+using System;
+using System.Windows;
+using System.Windows.Browser;
+
+namespace ListBoxDragDrop
+{
+    /// <summary>
+    /// The drop handlers use only Before and After.
+    /// </summary>
+    public enum DropPositionEnum
+    {
+        After,
+        Before,
+        Inside
+    }
+
+	public partial class App : Application
+	{
+		public App()
+		{
+			this.Startup += this.Application_Startup;
+			this.Exit += this.Application_Exit;
+			this.UnhandledException += this.Application_UnhandledException;
+
+			this.InitializeComponent();
+		}
+
+		private void Application_Startup(object sender, StartupEventArgs e)
+		{
+			this.RootVisual = new MainPage();
+		}
+
+		private void Application_Exit(object sender, EventArgs e)
+		{
+
+		}
+
+		private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+		{
+			// If the app is running outside of the debugger then report the exception using
+			// the browser's exception mechanism. On IE this will display it a yellow alert 
+			// icon in the status bar and Firefox will display a script error.
+			if (!System.Diagnostics.Debugger.IsAttached)
+			{
+
+				// NOTE: This will allow the application to continue running after an exception has been thrown
+				// but not handled. 
+				// For production applications this error handling should be replaced with something that will 
+				// report the error to the website and stop the application.
+				e.Handled = true;
+				// Deferred so the error is reported after the current event finishes, using the
+				// exception details kept in the event args.
+				Deployment.Current.Dispatcher.BeginInvoke(delegate { ReportErrorToDOM(e); });
+			}
+		}
+		private void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+		{
+			try
+			{
+				string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+				// Double quotes become single quotes and CRLF becomes a literal \n, so the message
+				// fits inside the double-quoted JavaScript string passed to Eval.
+				errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n");
+
+				HtmlPage.Window.Eval("throw new Error(\"Unhandled Error in Silverlight Application " + errorMsg + "\");");
+			}
+			catch (Exception)
+			{
+			}
+		}
+	}
+}
