@@ -83,15 +83,14 @@ namespace ListBoxDragDrop.Behaviors
 
         private void OnDragInfo(object sender, DragDropEventArgs e)
         {
-            // The item is removed from the source list only once the drop has completed. Removal
-            // is by value, so if the item was dropped back into its own list, the first equal
-            // entry is removed.
+            // The item is removed from the source list only once the drop has completed. The entry
+            // removed is the one of the source container, so if the item was dropped back into its
+            // own list, the original goes and the new copy stays.
             if (e.Options.Status == DragStatus.DragComplete)
             {
                 ItemsControl listBoxSource = e.Options.Source.FindItemsControlParent();
                 IList sourceItemSource = listBoxSource.ItemsSource as IList;
-                DragDropOperation ddOp = e.Options.Payload as DragDropOperation;
-                sourceItemSource.Remove(ddOp.Payload);
+                sourceItemSource.RemoveAt(listBoxSource.ItemContainerGenerator.IndexFromContainer(e.Options.Source));
             }
         }
 
@@ -220,9 +219,10 @@ namespace ListBoxDragDrop.Behaviors
                 itemsSource.Insert(insertIndex, dragPayload.Payload);
 
                 // select the dragged item at the drop position
+                // (by item: within one list the original entry is removed before this runs)
                 destinationListBox.Dispatcher.BeginInvoke(() =>
                 {
-                    destinationListBox.SelectedIndex = insertIndex;
+                    destinationListBox.SelectedItem = dragPayload.Payload;
                 });
                 
             }
