@@ -40,8 +40,8 @@ namespace ListBoxDragDrop.Behaviors
             {
                 StreamReader reader = new StreamReader(stream);
                 string xaml = reader.ReadToEnd();
-                ResourceDictionary initialColorsResourceDictionary = (ResourceDictionary)XamlReader.Load(xaml);
-                AssociatedObject.Style = (Style)initialColorsResourceDictionary["ListBoxDraggableReorderStyle"];
+                ResourceDictionary styleResourceDictionary = (ResourceDictionary)XamlReader.Load(xaml);
+                AssociatedObject.Style = (Style)styleResourceDictionary["ListBoxDraggableReorderStyle"];
                 reader.Close();
                 stream.Close();
             }
@@ -112,9 +112,9 @@ namespace ListBoxDragDrop.Behaviors
                 }
 
                 // determine drop position by pointer position relative to item being hovered over.
-                Point topOfList = dropDestination.TransformToVisual(null).Transform(new Point());
-                var dropPoint =  e.Options.CurrentDragPoint.Y - topOfList.Y < dropDestination.ActualHeight / 2;
-                dragPayload.DropPosition = dropPoint ? DropPositionEnum.Before : DropPositionEnum.After;
+                Point topOfItem = dropDestination.TransformToVisual(null).Transform(new Point());
+                var isInUpperHalf = e.Options.CurrentDragPoint.Y - topOfItem.Y < dropDestination.ActualHeight / 2;
+                dragPayload.DropPosition = isInUpperHalf ? DropPositionEnum.Before : DropPositionEnum.After;
                 e.QueryResult = true;
                 e.Handled = true;
             }
@@ -157,10 +157,10 @@ namespace ListBoxDragDrop.Behaviors
                 DragDropOperation dragPayload = e.Options.Payload as DragDropOperation;
 
                 UIElement parent = VisualTreeHelper.GetParent(dropDestination) as UIElement;
-                double topOfList = dropDestination.TransformToVisual(parent).Transform(new Point()).Y;
+                double topOfItem = dropDestination.TransformToVisual(parent).Transform(new Point()).Y;
                 // The cue goes at the item's top edge for Before and at its bottom edge for After,
                 // measured in the panel's coordinates.
-                double topOfDropCue = dragPayload.DropPosition == DropPositionEnum.Before ? topOfList : topOfList + dropDestination.ActualHeight;
+                double topOfDropCue = dragPayload.DropPosition == DropPositionEnum.Before ? topOfItem : topOfItem + dropDestination.ActualHeight;
 
                 dropCueElement.RenderTransform = new TranslateTransform { Y = topOfDropCue };
                 var itemsPresenter = destinationListBox.GetTemplateChild<FrameworkElement>("ItemsPresenterElement");
