@@ -70,7 +70,7 @@ namespace ListBoxDragDrop.Behaviors
                 dragCue.HorizontalAlignment = HorizontalAlignment.Left;
                 dragCue.Content = sourceElement.DataContext;
                 dragCue.ContentTemplate = itemContainer.ContentTemplate;
-                dragCue.Opacity = .5f;
+                dragCue.Opacity = .5;
                 e.Options.DragCue = dragCue;
                 // The payload is wrapped so the drop handlers can record a before or after
                 // position on it.
@@ -122,7 +122,7 @@ namespace ListBoxDragDrop.Behaviors
 
             if (e.Options.Status == DragStatus.DropDestinationQuery && dropDestination is ListBox && dragPayload != null)
             {
-                IEnumerable<object> itemsSource = destinationListBox.ItemsSource != null ? ((IEnumerable)destinationListBox.ItemsSource).Cast<object>() : null;
+                IEnumerable<object> itemsSource = destinationListBox.ItemsSource != null ? destinationListBox.ItemsSource.Cast<object>() : null;
                 // Dropping on empty list space appends, so it is refused when the dragged item is
                 // already last, because that drop would change nothing.
                 if (destinationListBox.ItemsSource != null && (!itemsSource.Any() || itemsSource.Last() != dragPayload.Payload))
