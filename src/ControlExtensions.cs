@@ -17,8 +17,7 @@ namespace ListBoxDragDrop
         /// </summary>
         public static ItemsControl FindItemsControlParent(this FrameworkElement target)
         {
-            ItemsControl itemsControl = null;
-            itemsControl = target.Parent as ItemsControl;
+            ItemsControl itemsControl = target.Parent as ItemsControl;
             if (itemsControl != null) return itemsControl;
 
             itemsControl = ItemsControl.ItemsControlFromItemContainer(target);
@@ -54,11 +53,10 @@ namespace ListBoxDragDrop
             if (target == null)
                 throw new ArgumentNullException("target", "Cannot get the templated child of a null object");
 
-            int i = VisualTreeHelper.GetChildrenCount(target);
-            if (i == 0) return null;
+            if (VisualTreeHelper.GetChildrenCount(target) == 0) return null;
 
-            var templatedParent = (VisualTreeHelper.GetChild(target, 0) as FrameworkElement);
-            return templatedParent.FindName(templatePartName) as T;
+            var templateRoot = VisualTreeHelper.GetChild(target, 0) as FrameworkElement;
+            return templateRoot.FindName(templatePartName) as T;
         }
     }
 }
