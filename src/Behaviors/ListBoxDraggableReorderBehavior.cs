@@ -179,7 +179,6 @@ namespace ListBoxDragDrop.Behaviors
                 VisualStateManager.GoToState(destinationListBox, DragStatus.DropPossible.ToString(), false);
 
                 FrameworkElement dropCueElement = this.GetDropCueElement(destinationListBox);
-                DragDropOperation dragPayload = e.Options.Payload as DragDropOperation;
 
                 var itemsPresenter = destinationListBox.GetTemplateChild<FrameworkElement>("ItemsPresenterElement");
                 var itemsPanel = VisualTreeHelper.GetChild(itemsPresenter, 0) as Panel;
